@@ -20,7 +20,7 @@ namespace MLAgents
         bool episodeRunning;
         public float reward { get; private set; }
         public int completedEpisodes { get; private set; }
-        public List<float> observations { get; private set; } = new List<float>();
+        public List<float> observations { get; private set; }
 
         public virtual void OnEpisodeBegin() { }
         public virtual void CollectObservations(VectorSensor sensor) { }

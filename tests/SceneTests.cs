@@ -1,25 +1,28 @@
 using UnityEngine;
 using Xunit;
 
-// One class, so the tests that share the engine's static input, audio and quit flag run in turn.
+// One class, as the tests share the engine's static state.
 public class SceneTests
 {
     [Fact]
     public void RollerRewardsTheTargetAndPunishesAFall() {
         List<GameObject> objects = Program.BuildScene("roller");
         RollerAgent agent = objects[1].GetComponent<RollerAgent>();
+        // Out of any target's reach; an episode begun standing moves only the target.
+        agent.transform.position = new Vector3(9, 0.5f, 0);
         Program.Frame(objects, "");
         Vector3 target = agent.Target.position;
         Assert.Equal(8, agent.observations.Count);
         Assert.InRange(target.x, -4, 4);
+        Assert.Equal(9, agent.transform.position.x);
 
-        // Reached at 1.414 apart; the next episode moves only the target.
+        // Reached at 1.414 apart.
         agent.transform.position = new Vector3(target.x + 1, 0.5f, target.z + 1);
         Program.Frame(objects, "");
         Assert.Equal((1f, 1), (agent.reward, agent.completedEpisodes));
+        agent.transform.position = new Vector3(9, 0.5f, 0);
         Program.Frame(objects, "");
         Assert.NotEqual(target.x, agent.Target.position.x);
-        Assert.Equal(target.x + 1, agent.transform.position.x);
 
         // A fall on the target wins, and ends one episode.
         agent.transform.position = new Vector3(agent.Target.position.x, -1, agent.Target.position.z);
